@@ -144,6 +144,7 @@ public class PickerArea : UnityEngine.MonoBehaviour
 					rect.y=GUILayoutUtility.GetLastRect().y+pickerArea.y+Screen.height*0.08f;
 					if(shrinkingStartTime!=-1 && i==autoScrollIdx && Time.time<shrinkingStartTime+shrinkingDuration)
 						pickerScrollPosition=new UnityEngine.Vector2(GUILayoutUtility.GetLastRect().x, GUILayoutUtility.GetLastRect().y);
+					rectArray[i]=rect;
 				}
 				var rect2=GUILayoutUtility.GetLastRect();
 				rect2.height=rect2.height*1.15f;

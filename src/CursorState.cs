@@ -1,0 +1,5 @@
+public enum CursorState
+{
+	Click,
+	Hover
+}

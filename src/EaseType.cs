@@ -1,0 +1,5 @@
+public enum EaseType
+{
+	In,
+	Out
+}

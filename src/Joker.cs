@@ -1,0 +1,8 @@
+public enum Joker
+{
+	NoJoker,
+	ResolvePiece,
+	RevealArea,
+	RemovePiece,
+	SignalPiece
+}

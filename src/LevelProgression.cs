@@ -1,0 +1,6 @@
+[System.Serializable]
+public class LevelProgression
+{
+	// The level's best score.
+	public LevelScore score=new LevelScore();
+}

@@ -1,0 +1,9 @@
+public enum PopUp
+{
+	None,
+	Help,
+	Credits,
+	Options,
+	Gallery,
+	ChooseLanguage
+}

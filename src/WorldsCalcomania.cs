@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class WorldsCalcomania : MonoBehaviour
+{
+	// The worlds in order.
+	public WorldContent[] worldsAssets;
+}
