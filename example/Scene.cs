@@ -69,7 +69,7 @@ public static class Scene
 		world.audioClip=AudioClip.Create("music_"+identifier, 1, 1, 44100, false);
 		world.levels=new LevelContent[levelCount];
 		for(int j=0; j<levelCount; j++)
-			world.levels[j]=level(identifier+" "+(j+1), identifier+"_"+(j+1), j, (j<6)? Difficulty.Easy : Difficulty.Medium, 2+j%3);
+			world.levels[j]=level(identifier+" "+(j+1), identifier+"_"+(j+1), j, (j<6)? Difficulty.Easy : Difficulty.Medium, 4-j%3);
 		return world;
 	}
 	

@@ -187,10 +187,11 @@ public class OptionsRollingPanel : MonoBehaviour {
 			}
 			
 			// This is read inside the group, so the mouse position is relative to
-			// currentOptionsArea. A click over the sound or help button therefore does not roll
+			// currentOptionsArea. A click over any of its buttons therefore does not roll
 			// the panel.
 			bool onFullScreenButton = soundButtonRect.Contains(Event.current.mousePosition) || 
-										helpButtonRect.Contains(Event.current.mousePosition);
+										helpButtonRect.Contains(Event.current.mousePosition) || fullScreenButtonRect.Contains(Event.current.mousePosition) ||
+										retryButtonRect.Contains(Event.current.mousePosition) || levelSelectionButtonRect.Contains(Event.current.mousePosition);
 			
 		GUI.EndGroup();
 		

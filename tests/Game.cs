@@ -91,7 +91,7 @@ public class Game : IDisposable
 	
 	// The rotate button turns the selected piece until it stands at its correct angle.
 	public void turnRight(PieceInformation piece){
-		while(piece.newRotation%piece.correctRotation>0)
+		for(int turns=0; turns<4 && piece.newRotation%piece.correctRotation>0; turns++)
 			click(find("RotateButton"), 1.1f);
 	}
 	
@@ -107,10 +107,15 @@ public class Game : IDisposable
 		EngineLoop.step();
 	}
 	
-	// Every piece of the level to the board at its correct angle.
+	// Every piece of the level that a joker did not take away to the board at its correct angle.
 	public void solve(){
 		foreach(PieceInformation piece in level.getPieces()){
-			sendToBoard(piece.index);
+			if(get<PickerArea>().getPiecesInPicker().Contains(piece))
+				sendToBoard(piece.index);
+			else if(level.getCurrentPlayedPieces().Contains(piece))
+				clickPiece(piece);
+			else
+				continue;
 			turnRight(piece);
 		}
 		wait(9);
