@@ -96,14 +96,19 @@ public class Game : IDisposable
 	}
 	
 	// A point of the board where that piece is opaque, turned as it is drawn.
-	public void clickPiece(PieceInformation piece){
+	public Vector2 piecePoint(PieceInformation piece){
 		EngineLoop.DrawnItem board=findTexture("backgroundTexture");
 		float angle=-piece.currentRotation*Mathf.Deg2Rad;
 		float x=(piece.index%2==1)? 16 : -16;
 		float y=(piece.index>=2)? -16 : 16;
-		float screenX=x*Mathf.Cos(angle)-y*Mathf.Sin(angle);
-		float screenY=x*Mathf.Sin(angle)+y*Mathf.Cos(angle);
-		click(board.rect.x+(screenX+32)*board.rect.width/64, board.rect.y+(32-screenY)*board.rect.height/64);
+		float turnedX=x*Mathf.Cos(angle)-y*Mathf.Sin(angle);
+		float turnedY=x*Mathf.Sin(angle)+y*Mathf.Cos(angle);
+		return new Vector2(board.rect.x+(turnedX+32)*board.rect.width/64, board.rect.y+(32-turnedY)*board.rect.height/64);
+	}
+	
+	public void clickPiece(PieceInformation piece){
+		Vector2 point=piecePoint(piece);
+		click(point.x, point.y);
 		EngineLoop.step();
 	}
 	

@@ -167,6 +167,8 @@ public class PlayJobTests
 			Assert.False(game.level.isLevelCleared());
 			game.turnRight(game.level.getPieceInformation(3));
 			Assert.True(game.level.isLevelCleared());
+			game.wait(1.5f);
+			Assert.InRange(game.findTexture("GARDEN_1_final").alpha, 0.01f, 0.99f);
 		}
 	}
 }

@@ -123,13 +123,12 @@ namespace UnityEngine {
 			return methods[(type, name)] = m;
 		}
 
-		// Runs a callback (Awake, Start, Update, OnGUI) if the object has one; a Start returning IEnumerator runs as a coroutine.
+		// Runs a callback (Awake, Start, Update, OnGUI) if the object has one.
 		internal static void Call(Component c, string name) {
 			MethodInfo m = c is MonoBehaviour ? Find(c.GetType(), name) : null;
 			if (m == null) return;
 			try {
-				object result = m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, null, null);
-				if (result is IEnumerator e) ((MonoBehaviour)c).StartCoroutine(e);
+				m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, null, null);
 			} catch (Exception e) {
 				Report(e);
 			}
@@ -169,7 +168,6 @@ namespace UnityEngine {
 				if (c.wait is WaitForEndOfFrame) due = atEnd && (c.frame < frame || !c.atEnd);
 				else if (atEnd || c.frame >= frame) due = false;
 				else if (c.wait is WaitForSeconds w) due = now + 1e-6 >= c.time + w.seconds;
-				else if (c.wait is Coroutine inner) due = inner.done;
 				else due = true;
 				if (due) Advance(c);
 			}

@@ -88,7 +88,7 @@ namespace UnityEngine {
 	// Row-major 4x4 matrix; never changed in place, so copies stay independent.
 	public struct Matrix4x4 {
 		float[] m;
-		public float this[int row, int column] { get { return m == null ? 0 : m[row * 4 + column]; } }
+		float this[int row, int column] { get { return m == null ? 0 : m[row * 4 + column]; } }
 		internal static Matrix4x4 Rows(params float[] values) { return new Matrix4x4 { m = values }; }
 		public static Matrix4x4 identity { get { return Rows(1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1); } }
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b) {
@@ -97,12 +97,6 @@ namespace UnityEngine {
 				for (int j = 0; j < 4; j++)
 					for (int k = 0; k < 4; k++) r[i * 4 + j] += a[i, k] * b[k, j];
 			return Rows(r);
-		}
-		public Vector3 MultiplyPoint(Vector3 p) {
-			float w = this[3, 0] * p.x + this[3, 1] * p.y + this[3, 2] * p.z + this[3, 3];
-			return new Vector3((this[0, 0] * p.x + this[0, 1] * p.y + this[0, 2] * p.z + this[0, 3]) / w,
-				(this[1, 0] * p.x + this[1, 1] * p.y + this[1, 2] * p.z + this[1, 3]) / w,
-				(this[2, 0] * p.x + this[2, 1] * p.y + this[2, 2] * p.z + this[2, 3]) / w);
 		}
 	}
 
