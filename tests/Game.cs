@@ -28,8 +28,8 @@ public class Game : IDisposable
 	}
 	
 	public void Dispose(){
-		Assert.Empty(EngineLoop.errors);
 		Directory.Delete(saveDir, true);
+		Assert.Empty(EngineLoop.errors);
 	}
 	
 	public static T get<T>(string name="Main Camera") where T : Component{
