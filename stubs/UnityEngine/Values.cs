@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (value types, Mathf, Random), written for this project.
 using System;
-using System.Globalization;
 
 namespace UnityEngine {
 	public struct Vector2 {
@@ -17,7 +16,6 @@ namespace UnityEngine {
 		public override int GetHashCode() { return HashCode.Combine(x, y); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y); }
 	}
 
 	public struct Vector3 {
@@ -29,7 +27,6 @@ namespace UnityEngine {
 			this.z = z;
 		}
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z); }
 	}
 
 	public struct Quaternion {
@@ -60,7 +57,6 @@ namespace UnityEngine {
 		}
 		public static Color black { get { return new Color(0, 0, 0, 1); } }
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
 
 	public struct Rect {
@@ -82,7 +78,6 @@ namespace UnityEngine {
 		public static bool operator !=(Rect a, Rect b) { return !(a == b); }
 		public override bool Equals(object other) { return other is Rect r && this == r; }
 		public override int GetHashCode() { return HashCode.Combine(x, y, width, height); }
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
 	}
 
 	// Row-major 4x4 matrix; never changed in place, so copies stay independent.
