@@ -155,6 +155,14 @@ public class RuleTests
 			Game.get<EngineGUI>().jokerRemovePiece();
 			game.wait(1);
 			Assert.Equal(3, Game.get<PickerArea>().getPiecesInPicker().Length);
+			// The thumbnails left stand in the picker's column, top down in its order, on the screen.
+			float top=0;
+			foreach(PieceInformation piece in Game.get<PickerArea>().getPiecesInPicker()){
+				EngineLoop.DrawnItem thumb=game.findTexture("GARDEN_1_thumb_"+piece.index);
+				Assert.InRange(thumb.rect.x, 864.5f, 865.5f);
+				Assert.InRange(thumb.rect.y, top, 768-thumb.rect.height);
+				top=thumb.rect.yMax;
+			}
 			game.solve();
 			Assert.Equal(3, game.level.getCurrentPlayedPieces().Length);
 			Assert.NotNull(game.find("nextLevelButton"));

@@ -7,14 +7,21 @@ namespace UnityEngine {
 
 	public static class GUI {
 		// A group or scroll view: x, y is where its content origin lies on the screen; clip is the screen area
-		// inside it and every enclosing one; cursor is where the next GUILayout control goes.
+		// inside it and every enclosing one; cursor is where the next GUILayout control goes, widest is how far
+		// right its GUILayout controls reach with their margin, view is which GUILayout scroll view it is.
 		internal class Frame {
-			public float x, y, cursor;
+			public float x, y, cursor, widest;
 			public Rect clip;
+			public (object, int) view;
 		}
 		static readonly List<Frame> stack = new List<Frame>();
 		static readonly Frame root = new Frame { clip = new Rect(-1e9f, -1e9f, 2e9f, 2e9f) };
 		internal static Frame Top { get { return stack.Count > 0 ? stack[stack.Count - 1] : root; } }
+		// The size each GUILayout scroll view's content had when it last ended, by the behaviour that draws it
+		// and its order among that behaviour's scroll views in one OnGUI call.
+		internal static readonly Dictionary<(object, int), Vector2> contentSizes = new Dictionary<(object, int), Vector2>();
+		internal static object caller;
+		internal static int scrollViews;
 
 		public static Color color = Color.white;
 		public static int depth;
@@ -27,13 +34,16 @@ namespace UnityEngine {
 			depth = 0;
 			matrix = Matrix4x4.identity;
 			defaultSkin = new GUISkin();
-			BeginCall();
+			contentSizes.Clear();
+			BeginCall(null);
 		}
 
 		// Unity starts every OnGUI call with the default skin and no open group.
-		internal static void BeginCall() {
+		internal static void BeginCall(object behaviour) {
 			chosenSkin = null;
 			stack.Clear();
+			caller = behaviour;
+			scrollViews = 0;
 		}
 
 		internal static void Push(Rect r, Vector2 scroll) {
@@ -100,11 +110,20 @@ namespace UnityEngine {
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption { isWidth = true, value = width }; }
 		public static GUILayoutOption Height(float height) { return new GUILayoutOption { isWidth = false, value = height }; }
 
+		// Like Unity, holds the scroll position inside the content: 0 up to the content's size less the view's.
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) {
-			GUI.Push(new Rect(0, 0, Size(options, true), Size(options, false)), scrollPosition);
+			var view = (GUI.caller, GUI.scrollViews++);
+			GUI.contentSizes.TryGetValue(view, out Vector2 content);
+			float width = Size(options, true), height = Size(options, false);
+			scrollPosition = new Vector2(Math.Clamp(scrollPosition.x, 0, Math.Max(0, content.x - width)), Math.Clamp(scrollPosition.y, 0, Math.Max(0, content.y - height)));
+			GUI.Push(new Rect(0, 0, width, height), scrollPosition);
+			GUI.Top.view = view;
 			return scrollPosition;
 		}
-		public static void EndScrollView() { GUI.Pop(); }
+		public static void EndScrollView() {
+			GUI.contentSizes[GUI.Top.view] = new Vector2(GUI.Top.widest, GUI.Top.cursor);
+			GUI.Pop();
+		}
 
 		// Stacks buttons top to bottom: each at x = margin.left, y = previous bottom + margin.top.
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) {
@@ -112,6 +131,7 @@ namespace UnityEngine {
 			GUI.Frame f = GUI.Top;
 			Rect r = new Rect(style.margin.left, f.cursor + style.margin.top, Size(options, true), Size(options, false));
 			f.cursor = r.yMax;
+			f.widest = Math.Max(f.widest, r.xMax + style.margin.right);
 			GUILayoutUtility.last = r;
 			return GUI.Control("Button", r, text, style);
 		}

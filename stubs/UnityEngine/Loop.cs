@@ -110,10 +110,10 @@ namespace UnityEngine {
 			Event.current = new Event { type = type };
 			foreach (MonoBehaviour b in behaviours.ToArray())
 				if (!b.destroyed && b.enabled && b.started && Find(b.GetType(), "OnGUI") != null) {
-					GUI.BeginCall();
+					GUI.BeginCall(b);
 					Call(b, "OnGUI");
 				}
-			GUI.BeginCall();
+			GUI.BeginCall(null);
 		}
 
 		static MethodInfo Find(Type type, string name) {
