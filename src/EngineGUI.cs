@@ -120,6 +120,7 @@ public class EngineGUI : MonoBehaviour {
 	
 	private Rect draggingBackRect;
 	private Texture2D draggingBackTexture;
+	private Texture2D jokerHoverBackground;
 	
 	private float pauseStartTime=-1;
 	private float totalPauseTime=0;
@@ -335,13 +336,13 @@ public class EngineGUI : MonoBehaviour {
 	/// <summary>
 	/// Hit test against the pieces on the board. Every piece texture covers the whole play area, so
 	/// the cursor is mapped into texture space, turned by the piece's current rotation around the
-	/// texture centre, and the pixel alpha there decides the hit. The loop stops at the first hit,
-	/// which is the earliest piece in the array, not the one drawn on top.
+	/// texture centre, and the pixel alpha there decides the hit. The loop runs from the last piece,
+	/// the one drawn on top, and stops at the first hit.
 	/// </summary>
 	public bool checkCursor(Vector2 pos, CursorState stateToCheck) {
 		PieceInformation[] playedPieces=currentlevelContent.getCurrentPlayedPieces();
 		bool isInside=false;
-		for (int i=0; i <playedPieces.Length && !isInside;i++) {
+		for (int i=playedPieces.Length-1; i >=0 && !isInside;i--) {
 			if (playedPieces[i] == null)
 					continue;
 			
@@ -992,10 +993,13 @@ public class EngineGUI : MonoBehaviour {
 		
 		GUIStyle jokerstyle = controlsCustomSkin.GetStyle("jokersButton");
 		// With no jokers left, the hover image is set to match the normal image so the button
-		// gives no hover feedback. The change is written into the shared style and is not undone
-		// when jokers come back.
+		// gives no hover feedback. The change is written into the shared style, so the first hover
+		// image is kept and put back when jokers come back.
+		if (jokerHoverBackground==null) jokerHoverBackground=jokerstyle.hover.background;
 		if (playerData.getJokers()==0) 
 			jokerstyle.hover.background = jokerstyle.normal.background;
+		else
+			jokerstyle.hover.background = jokerHoverBackground;
 		
 		if (GUI.Button(new Rect(0,0,Screen.height*0.25F*0.706F,Screen.height*0.25F),new GUIContent(string.Empty, jokersButtonTooltipText), controlsCustomSkin.GetStyle("jokersButton"))) {
 			
@@ -1029,9 +1033,8 @@ public class EngineGUI : MonoBehaviour {
 	public void jokerRemovePiece() {
 		PieceInformation [] pieces=((PickerArea)GameObject.Find("Main Camera").GetComponent(typeof(PickerArea))).getPiecesInPicker();
 		if (pieces.Length > 0) {
-			// Random.value can reach 1.0, so idx lies from 0 to Length-1. The last piece only
-			// comes up when the value is exactly 1.0.
-			int idx=(int)((pieces.Length-1)*UnityEngine.Random.value);
+			// Random.value can reach 1.0, so idx lies from 0 to Length-1, each piece as likely.
+			int idx=(int)((pieces.Length-0.01F)*UnityEngine.Random.value);
 			PieceInformation info=pieces[idx]; 
 			((PickerArea)GameObject.Find("Main Camera").GetComponent(typeof(PickerArea))).removePieceFromPicker(idx);
 			

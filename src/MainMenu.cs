@@ -497,9 +497,9 @@ public class MainMenu : MonoBehaviour
 		{
 			
 			if(EncryptedPlayerPrefs.HasKey(("World-"+i)+"score"))
-				PlayerPrefs.DeleteKey(("World-"+i)+"score");
+				EncryptedPlayerPrefs.DeleteKey(("World-"+i)+"score");
 			if(EncryptedPlayerPrefs.HasKey(("World-"+i)+"hasAccess"))
-				PlayerPrefs.DeleteKey(("World-"+i)+"hasAccess");
+				EncryptedPlayerPrefs.DeleteKey(("World-"+i)+"hasAccess");
 			for(int j = 0; j < userProgression[i].levelScores.Length; j++)
 			{
 				if(EncryptedPlayerPrefs.HasKey(("World-"+i)+"level"+j+"score"))

@@ -251,9 +251,9 @@ public class PickerArea : UnityEngine.MonoBehaviour
 				// pieces than the level has.
 				UnityEngine.Rect rect2=(UnityEngine.Rect)rectArray[i+1];
 				// This assumes every thumbnail sits in a uniform stack of rect.height plus a top
-				// margin of 1.5% of the screen height, measured from the top of the picker. The
-				// current scroll offset is not included.
-				float thumbPos=pickerArea.y+rect.height*(i)+Screen.height*0.015f;
+				// margin of 1.5% of the screen height, measured from the top of the picker, less the
+				// current scroll offset.
+				float thumbPos=pickerArea.y+rect.height*(i)+Screen.height*0.015f-pickerScrollPosition.y;
 				float resultGap=realMouseY-thumbPos;
 				if(resultGap<thumbDim/2)
 					if(resultGap>0 || i==0){
@@ -261,7 +261,7 @@ public class PickerArea : UnityEngine.MonoBehaviour
 						break;
 					}
 				if(i+1<piecesInPicker.Length){
-					float thumbPos2=pickerArea.y+rect2.height*(i+1)+Screen.height*0.015f;
+					float thumbPos2=pickerArea.y+rect2.height*(i+1)+Screen.height*0.015f-pickerScrollPosition.y;
 					if(realMouseY-thumbPos>thumbDim/2 && realMouseY-thumbPos2 < thumbDim/2){
 						indexToInsert=i+1;
 						break;
@@ -331,9 +331,9 @@ public class PickerArea : UnityEngine.MonoBehaviour
 		int indexUsed=index;
 		jokerResolve=false;
 		if(index==-1){
-			// The index comes from (Length-1)*Random.value truncated, so the last entry is picked
-			// only when Random.value returns exactly 1. With a single piece this is always 0.
-			indexUsed=(int)((piecesInPicker.Length-1)*UnityEngine.Random.value);
+			// The index comes from (Length-0.01)*Random.value truncated, so every entry is as
+			// likely. With a single piece this is always 0.
+			indexUsed=(int)((piecesInPicker.Length-0.01F)*UnityEngine.Random.value);
 			// When jokerResolve is set, the auto-dragged piece is placed with its correct rotation
 			// once the drag finishes.
 			jokerResolve=true;

@@ -168,10 +168,14 @@ public class PicturesSlider : UnityEngine.MonoBehaviour
 		parchmentRect = new UnityEngine.Rect(infoRect.x + infoRect.width / 2 - ((infoRect.height + UnityEngine.Screen.height * 0.1f) * 2.898f) / 2, infoRect.y - UnityEngine.Screen.height * 0.025f, (infoRect.height + UnityEngine.Screen.height * 0.1f) * 2.898f, infoRect.height + UnityEngine.Screen.height * 0.1f);
 		prevRect = new UnityEngine.Rect(parchmentRect.x + parchmentRect.width * 0.097f - UnityEngine.Screen.height * 0.1f, pickerArea.y + pickerArea.height + UnityEngine.Screen.height * 0.11f, UnityEngine.Screen.height * 0.15f, UnityEngine.Screen.height * 0.15f);
 		nextRect = new UnityEngine.Rect(parchmentRect.x + parchmentRect.width * 0.894f - UnityEngine.Screen.height * 0.035f, prevRect.y, UnityEngine.Screen.height * 0.15f, UnityEngine.Screen.height * 0.15f);
-		// An empty gallery has no first level to select.
+		// An empty gallery has no first level to select, so none is shown.
 		if (currentLevels.Length > 0)
 		{
 			currentLevel = currentLevels[0];
+		}
+		else
+		{
+			currentLevel = null;
 		}
 		scaledRectToReach = new UnityEngine.Rect(UnityEngine.Screen.width / 2 - UnityEngine.Screen.height * 0.95f / 2, UnityEngine.Screen.height / 2 - UnityEngine.Screen.height * 0.95f / 2, UnityEngine.Screen.height * 0.95f, UnityEngine.Screen.height * 0.95f);
 		scaledRectStatic = new UnityEngine.Rect(UnityEngine.Screen.width / 2 - (pickerArea.height * 0.9f) / 2, pickerArea.y, pickerArea.height * 0.9f, pickerArea.height * 0.9f);
@@ -380,8 +384,8 @@ public class PicturesSlider : UnityEngine.MonoBehaviour
 			pickerArea.x = newPosition;
 			translationStartTime = -1;
 		}
-		// Kept so help slides can be drawn at half alpha and the fade alpha restored after each
-		// one.
+		// Kept so help slides can be drawn at half the fade alpha and the fade alpha restored after
+		// each one.
 		float transparency = UnityEngine.GUI.color.a;
 		UnityEngine.GUI.BeginGroup(pickerArea);
 		UnityEngine.Rect rect = default(UnityEngine.Rect);
@@ -398,7 +402,7 @@ public class PicturesSlider : UnityEngine.MonoBehaviour
 			else
 			{
 				rect = new UnityEngine.Rect(i * UnityEngine.Screen.width, UnityEngine.Screen.height * 0.5f - (UnityEngine.Screen.width / 1.77f) / 2, UnityEngine.Screen.width, UnityEngine.Screen.width / 1.77f);
-				UnityEngine.GUI.color = new UnityEngine.Color(UnityEngine.GUI.color.r, UnityEngine.GUI.color.g, UnityEngine.GUI.color.b, 0.5f);
+				UnityEngine.GUI.color = new UnityEngine.Color(UnityEngine.GUI.color.r, UnityEngine.GUI.color.g, UnityEngine.GUI.color.b, 0.5f * transparency);
 			}
 			UnityEngine.GUI.DrawTexture(rect, currentTextureList[i]);
 			UnityEngine.GUI.color = new UnityEngine.Color(UnityEngine.GUI.color.r, UnityEngine.GUI.color.g, UnityEngine.GUI.color.b, transparency);

@@ -140,7 +140,9 @@ public class PlayJobTests
 			EngineLoop.step();
 			EngineLoop.move(400, 300);
 			game.wait(0.3f);
-			Assert.NotNull(game.findTexture("GARDEN_1_thumb_1"));
+			EngineLoop.DrawnItem dragged=game.findTexture("GARDEN_1_thumb_1");
+			Assert.Equal(thumbnail.rect.width, dragged.rect.width, 1);
+			Assert.Equal(400-thumbnail.rect.width/2, dragged.rect.x, 1);
 			EngineLoop.release();
 			game.wait(0.5f);
 			Assert.Equal(new[]{ first, second }, game.level.getCurrentPlayedPieces());
