@@ -11,12 +11,12 @@ public class CalcomaniaController : MonoBehaviour
 	private LevelContent currentLevel;	
 	private PlayerData playerData;
 	public WorldsCalcomania worldsPrefab;
-	private int listLength;
+	private int worldCount;
 	
 	public void Start ()
 	{		
 		playerData = PlayerData.GetInstance();
-		listLength = playerData.getWorldNumber();
+		worldCount = playerData.getWorldNumber();
 	}
 	
 	public void Update ()
@@ -90,7 +90,7 @@ public class CalcomaniaController : MonoBehaviour
 			gatherData();
 		}else if(!playerData.hasFinishedDifficultyStep((int)currentWorld.levels[currentLevelIndex].difficulty)){
 			// The world index is clamped to the last world; with one world the index stays at 0.
-			playerData.setCurrentWorld((currentWorldIndex>=listLength-1? currentWorldIndex : currentWorldIndex+1));
+			playerData.setCurrentWorld((currentWorldIndex>=worldCount-1? currentWorldIndex : currentWorldIndex+1));
 			((EngineGUI)mainCamera.GetComponent("EngineGUI")).displayGameEngine(false);
 			((WorldLevelPicker)mainCamera.GetComponent(typeof(WorldLevelPicker))).displayWorldLevelPicker(true);			
 		}else{

@@ -695,11 +695,10 @@ public class EngineGUI : MonoBehaviour {
 		//draggage def piece selectionnee
 		if (currentSelectedPiece != null && currentlevelContent.getCurrentIndexDragged()>=0 && Input.GetMouseButton(0) && !levelController.isDraggingThumb() && (playArea.Contains(Event.current.mousePosition)||levelController.isDraggingPiece())) {	
 			// A drag starts only after the button has been held for dragDelay seconds and the
-			// pointer has moved more than dragDistance pixels from where the press began. The name
-			// speed refers to that distance.
+			// pointer has moved more than dragDistance pixels from where the press began.
 			if (Time.time-pieceDragStartTime >= dragDelay) {
-				float speed=Mathf.Sqrt(Mathf.Pow(pieceDragStartCoordinates.x-Event.current.mousePosition.x,2)+Mathf.Pow(pieceDragStartCoordinates.y-Event.current.mousePosition.y,2));
-				if (speed > dragDistance) {
+				float distance=Mathf.Sqrt(Mathf.Pow(pieceDragStartCoordinates.x-Event.current.mousePosition.x,2)+Mathf.Pow(pieceDragStartCoordinates.y-Event.current.mousePosition.y,2));
+				if (distance > dragDistance) {
 					levelController.setDraggingPiece(true);
 					currentSelectedPiece.setDraggedBack(true);
 					draggingBackRect=new Rect(Event.current.mousePosition.x-thumbDim/2,Event.current.mousePosition.y-thumbDim/2,thumbDim,thumbDim);

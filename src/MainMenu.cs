@@ -115,10 +115,10 @@ public class MainMenu : MonoBehaviour
 			float panelSeparatorHeight = buttonPanelRect.height*0.17f;
 			float panelSeparatorWidth = buttonPanelRect.width*0.05f;
 			float imageSizeRatio = 6.11f;
-			float buttonWIdth = buttonPanelRect.width*0.52f;
+			float buttonWidth = buttonPanelRect.width*0.52f;
 			// Buttons keep the 6.11:1 ratio of their artwork; at 720 px high the panel is about
 			// 843 px wide, giving buttons about 438 x 72 px.
-			float buttonHeight = buttonWIdth/imageSizeRatio;
+			float buttonHeight = buttonWidth/imageSizeRatio;
 
 			GUI.BeginGroup(menuScreenRect);
 			//Menu Fade
@@ -170,7 +170,7 @@ public class MainMenu : MonoBehaviour
 			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), frameTexture);
 			
 			GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha2);
-			x = 1-buttonWIdth;
+			x = 1-buttonWidth;
 			x -= 0.03f;
 			y += 0.12f;
 				switch (displayPopUp)
@@ -181,7 +181,7 @@ public class MainMenu : MonoBehaviour
 						GUI.skin = skin;
 						GUI.DrawTexture(new Rect(0, 0, buttonPanelRect.width, buttonPanelRect.height), panelTexture);
 						
-						Rect playButton = new Rect((buttonPanelRect.width-(buttonPanelRect.width*0.5f)-panelSeparatorWidth), panelSeparatorHeight, buttonWIdth*0.9f, buttonHeight);
+						Rect playButton = new Rect((buttonPanelRect.width-(buttonPanelRect.width*0.5f)-panelSeparatorWidth), panelSeparatorHeight, buttonWidth*0.9f, buttonHeight);
 						// The hover flag makes the hover sound play once per entry into the button
 						// instead of every OnGUI pass.
 						if(playButton.Contains(Event.current.mousePosition) && !audioSfxSource.mute && !hoverPlayRect)
@@ -225,7 +225,7 @@ public class MainMenu : MonoBehaviour
 						}
 						GUI.Box(new Rect(playButton.x+playButton.width*0.9f, playButton.y, playButton.height, playButton.height), "", buttonStyle);
 						
-						Rect galleryButton = new Rect((buttonPanelRect.width-(buttonPanelRect.width*0.5f)-panelSeparatorWidth), panelSeparatorHeight+(spacer+buttonHeight), buttonWIdth*0.9f, buttonHeight);
+						Rect galleryButton = new Rect((buttonPanelRect.width-(buttonPanelRect.width*0.5f)-panelSeparatorWidth), panelSeparatorHeight+(spacer+buttonHeight), buttonWidth*0.9f, buttonHeight);
 						
 						if(galleryButton.Contains(Event.current.mousePosition) && !audioSfxSource.mute && !hoverGalleryRect)
 						{
@@ -254,7 +254,7 @@ public class MainMenu : MonoBehaviour
 						}
 						GUI.Box(new Rect(galleryButton.x+galleryButton.width*0.9f, galleryButton.y, galleryButton.height, galleryButton.height), "", buttonStyle);
 						
-						Rect helpButton = new Rect((buttonPanelRect.width-(buttonPanelRect.width*0.5f)-panelSeparatorWidth), panelSeparatorHeight+(spacer+buttonHeight)*2, buttonWIdth*0.9f, buttonHeight);
+						Rect helpButton = new Rect((buttonPanelRect.width-(buttonPanelRect.width*0.5f)-panelSeparatorWidth), panelSeparatorHeight+(spacer+buttonHeight)*2, buttonWidth*0.9f, buttonHeight);
 						
 						if(helpButton.Contains(Event.current.mousePosition) && !audioSfxSource.mute && !hoverHelpRect)
 						{
@@ -283,7 +283,7 @@ public class MainMenu : MonoBehaviour
 						}	
 						GUI.Box(new Rect(helpButton.x+helpButton.width*0.9f, helpButton.y, helpButton.height, helpButton.height), "", buttonStyle);
 						
-						Rect exitButton = new Rect((buttonPanelRect.width-(buttonPanelRect.width*0.5f)-panelSeparatorWidth), panelSeparatorHeight+(spacer+buttonHeight)*3, buttonWIdth*0.9f, buttonHeight);
+						Rect exitButton = new Rect((buttonPanelRect.width-(buttonPanelRect.width*0.5f)-panelSeparatorWidth), panelSeparatorHeight+(spacer+buttonHeight)*3, buttonWidth*0.9f, buttonHeight);
 						
 						if(exitButton.Contains(Event.current.mousePosition) && !audioSfxSource.mute && !hoverExitRect)
 						{

@@ -189,13 +189,13 @@ public class OptionsRollingPanel : MonoBehaviour {
 			// This is read inside the group, so the mouse position is relative to
 			// currentOptionsArea. A click over any of its buttons therefore does not roll
 			// the panel.
-			bool onFullScreenButton = soundButtonRect.Contains(Event.current.mousePosition) || 
+			bool onButton = soundButtonRect.Contains(Event.current.mousePosition) || 
 										helpButtonRect.Contains(Event.current.mousePosition) || fullScreenButtonRect.Contains(Event.current.mousePosition) ||
 										retryButtonRect.Contains(Event.current.mousePosition) || levelSelectionButtonRect.Contains(Event.current.mousePosition);
 			
 		GUI.EndGroup();
 		
-		if (!onFullScreenButton)
+		if (!onButton)
 		{
 			if (Input.GetMouseButtonUp(0))
 			{

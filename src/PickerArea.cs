@@ -24,7 +24,7 @@ public class PickerArea : UnityEngine.MonoBehaviour
 	private UnityScript.Lang.Array rectArray;
 	private int indexDragged=-1;
 	private int localIndex=-1;
-	private UnityEngine.Vector2 checkVerticalPos;
+	private UnityEngine.Vector2 pressPosition;
 	private bool checkMousePos;
 	private float horizontalDragOffset;
 	private float verticalDragOffset;
@@ -154,13 +154,13 @@ public class PickerArea : UnityEngine.MonoBehaviour
 				if(autoDragStartTime==-1 && Event.current.type==UnityEngine.EventType.Repaint && rect2.Contains(Event.current.mousePosition) && Input.GetMouseButton(0) && indexDragged==-1 && !levelController.isDraggingPiece()){
 					if(!checkMousePos){
 						checkMousePos=true;
-						checkVerticalPos=Event.current.mousePosition;
+						pressPosition=Event.current.mousePosition;
 					}
-					if((checkMousePos && checkVerticalPos.y-(Screen.height-Input.mousePosition.y) >= verticalDragOffset) || checkVerticalPos.y+(Screen.height-Input.mousePosition.y) >= verticalDragOffset)
-						swipeOffset=checkVerticalPos.y-(Screen.height-Input.mousePosition.y)+1;
+					if((checkMousePos && pressPosition.y-(Screen.height-Input.mousePosition.y) >= verticalDragOffset) || pressPosition.y+(Screen.height-Input.mousePosition.y) >= verticalDragOffset)
+						swipeOffset=pressPosition.y-(Screen.height-Input.mousePosition.y)+1;
 					// A horizontal move past horizontalDragOffset (10% of the screen width) turns
 					// the press into a drag of this piece.
-					if(checkMousePos && (checkVerticalPos.x+(checkVerticalPos.x-Event.current.mousePosition.x)>=horizontalDragOffset || checkVerticalPos.x-(checkVerticalPos.x-Event.current.mousePosition.x)>=horizontalDragOffset)){
+					if(checkMousePos && (pressPosition.x+(pressPosition.x-Event.current.mousePosition.x)>=horizontalDragOffset || pressPosition.x-(pressPosition.x-Event.current.mousePosition.x)>=horizontalDragOffset)){
 						indexDragged=piecesInPicker[i].getIndex();
 						localIndex=i;
 						levelController.setDraggingThumb(true);
