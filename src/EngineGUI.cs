@@ -525,9 +525,8 @@ public class EngineGUI : MonoBehaviour {
 			
 			// The alpha saved before the big-title fade is put back, so the fade does not leak
 			// into later GUI calls.
-			newAlpha=initialAlpha;
 			aColor=GUI.color;
-			aColor.a=newAlpha;
+			aColor.a=initialAlpha;
 			GUI.color=aColor;
 			
 		} else {
@@ -634,9 +633,8 @@ public class EngineGUI : MonoBehaviour {
 					GUI.color=selectionBorderColor;
 					//fade
 					if (animAlpha!=-1) {
-						float tmpAlpha=animAlpha;
 						Color aColor=GUI.color;
-						aColor.a=tmpAlpha;
+						aColor.a=animAlpha;
 						GUI.color=aColor;
 					}
 					GUI.DrawTexture(new Rect(playAreaDim.x-selectionBorderWidth,playAreaDim.y,playAreaDim.width,playAreaDim.height), currentSelectedPiece.texture);
@@ -655,9 +653,8 @@ public class EngineGUI : MonoBehaviour {
 				}
 				//fade
 				if (animAlpha!=-1) {
-					float tmpAlpha=animAlpha;
 					Color aColor=GUI.color;
-					aColor.a=tmpAlpha;
+					aColor.a=animAlpha;
 					GUI.color=aColor;
 				}
 				GUI.DrawTexture(playAreaDim, currentSelectedPiece.texture);
@@ -801,9 +798,8 @@ public class EngineGUI : MonoBehaviour {
 		}
 		
 		GUI.BeginGroup(scoreScreenArea);
-			float alpha=cacheAlpha;
 			Color aColor=GUI.color;
-			aColor.a=alpha;
+			aColor.a=cacheAlpha;
 			GUI.color=aColor;
 			GUI.DrawTexture(new Rect(0,0,scoreScreenArea.width,scoreScreenArea.height),scoreScreenTexture);
 			GUI.DrawTexture(new Rect(Screen.width/2-Screen.width*0.25F/2,Screen.height*0.05F,Screen.width*0.25F,Screen.width*0.25F/3.84F),calcoLogo);
@@ -832,9 +828,8 @@ public class EngineGUI : MonoBehaviour {
 						
 						if (scoreFadeAndScale!=-1 && currentStar==i) {
 							//fade si la zonne est devoilee
-							float newAlpha=starAlpha;
 							Color aStarColor=GUI.color;
-							aStarColor.a=newAlpha;
+							aStarColor.a=starAlpha;
 							GUI.color=aStarColor;
 						}				
 						
@@ -848,9 +843,8 @@ public class EngineGUI : MonoBehaviour {
 				
 			}
 			
-			float newAlpha2=initialAlpha;
 			Color aColorR=GUI.color;
-			aColorR.a=newAlpha2;
+			aColorR.a=initialAlpha;
 			GUI.color=aColorR;
 			
 			
@@ -939,9 +933,8 @@ public class EngineGUI : MonoBehaviour {
 			
 		}
 		
-		float alpha2=1;
 		Color aColor2=GUI.color;
-		aColor2.a=alpha2;
+		aColor2.a=1;
 		GUI.color=aColor2;
 		
 		GUI.DrawTexture(scoreFinalTextureRect,currentlevelContent.information.finalTexture);

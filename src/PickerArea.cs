@@ -67,9 +67,8 @@ public class PickerArea : UnityEngine.MonoBehaviour
 			// Fade the alpha in over initialFadeDuration after displayPicker(true). Once the fade
 			// is done, clear the start time so the check stops.
 			if(initialFadeStartTime!=-1 && Time.time<initialFadeStartTime+initialFadeDuration){
-				float dt=Interpolation.linearInterpolate(0,1,initialFadeDuration,initialFadeStartTime);
 				UnityEngine.Color actualColor=GUI.color;
-				actualColor.a=dt;
+				actualColor.a=Interpolation.linearInterpolate(0,1,initialFadeDuration,initialFadeStartTime);
 				GUI.color=actualColor;
 			}else if(initialFadeStartTime!=-1){
 				initialFadeStartTime=-1;

@@ -200,14 +200,14 @@ public class PicturesSlider : UnityEngine.MonoBehaviour
 				// When EngineGUI is disabled the slider closes at once and hands back to EngineGUI
 				// and the options panel; otherwise it fades out over 1.2 seconds and handleEffects
 				// returns to the main menu.
-				if (GetComponent(typeof(EngineGUI)) != null && !((UnityEngine.Behaviour)((EngineGUI)GetComponent(typeof(EngineGUI)))).enabled)
+				if (GetComponent(typeof(EngineGUI)) != null && !((EngineGUI)GetComponent(typeof(EngineGUI))).enabled)
 				{
 					mainFadeStartTime = -1f;
 					displaySlider = false;
 					oldAlpha = 0;
 					newAlpha = 1f;
 					globalAlpha = 0;
-					((UnityEngine.Behaviour)((EngineGUI)GetComponent(typeof(EngineGUI)))).enabled = true;
+					((EngineGUI)GetComponent(typeof(EngineGUI))).enabled = true;
 					((OptionsRollingPanel)GetComponent(typeof(OptionsRollingPanel))).displayPanel(true);
 				}
 				else
@@ -295,9 +295,7 @@ public class PicturesSlider : UnityEngine.MonoBehaviour
 	{
 		if (fadeStart != -1f && UnityEngine.Time.time - fadeStart < fadeDuration)
 		{
-			float fadeAlpha;
-			fadeAlpha = Interpolation.linearInterpolate(oldAlpha, newAlpha, fadeDuration, fadeStart);
-			globalAlpha = fadeAlpha;
+			globalAlpha = Interpolation.linearInterpolate(oldAlpha, newAlpha, fadeDuration, fadeStart);
 		}
 		else if (fadeStart != -1f && UnityEngine.Time.time - fadeStart >= fadeDuration)
 		{
@@ -307,9 +305,7 @@ public class PicturesSlider : UnityEngine.MonoBehaviour
 		// they share oldAlpha and newAlpha.
 		if (mainFadeStartTime != -1f && UnityEngine.Time.time - mainFadeStartTime < 1.2f)
 		{
-			float mainFadeAlpha;
-			mainFadeAlpha = Interpolation.linearInterpolate(oldAlpha, newAlpha, 1.2f, mainFadeStartTime);
-			globalAlpha = mainFadeAlpha;
+			globalAlpha = Interpolation.linearInterpolate(oldAlpha, newAlpha, 1.2f, mainFadeStartTime);
 		}
 		else if (mainFadeStartTime != -1f && UnityEngine.Time.time - mainFadeStartTime >= 1.2f)
 		{

@@ -63,7 +63,7 @@ public class WorldLevelPicker : MonoBehaviour
 		
 		int worldsLength = worldsPrefab.worldsAssets.Length;
 		
-		audioSource = (AudioSource) GetComponent<EngineGUI>().audioSource;
+		audioSource = GetComponent<EngineGUI>().audioSource;
 		
 		audioSourceSfx = GameObject.Find("AudioSfxSource").GetComponent(typeof(AudioSource)) as AudioSource;
 		
@@ -202,14 +202,12 @@ public class WorldLevelPicker : MonoBehaviour
 			if(!backgroundFade && finalFadeStartTime == -1){
 				float alphaValue = GUI.color.a;
 		
-				float alpha = 1f;
 				Color c = GUI.color;
-				c.a = alpha;
+				c.a = 1f;
 				GUI.color = c;
 				GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height), backgroundTextureToDraw);
-				alpha = alphaValue;
 				c = GUI.color;
-				c.a = alpha;
+				c.a = alphaValue;
 				GUI.color = c;
 			}else	
 				GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height), backgroundTextureToDraw);
@@ -233,15 +231,13 @@ public class WorldLevelPicker : MonoBehaviour
 			if(!backgroundFade && finalFadeStartTime == -1){
 				float alphaValue = GUI.color.a;
 		
-				float alpha = 1f;
 				Color c = GUI.color;
-				c.a = alpha;
+				c.a = 1f;
 				GUI.color = c;
 				GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height), frameTexture);
 			
-				alpha = alphaValue;
 				c = GUI.color;
-				c.a = alpha;
+				c.a = alphaValue;
 				GUI.color = c;
 			}else
 				GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height), frameTexture);
@@ -370,10 +366,8 @@ public class WorldLevelPicker : MonoBehaviour
 			
 			GUI.EndGroup();
 			
-			float alphaValue = 1f;
-		
 				Color c = GUI.color;
-				c.a = alphaValue;
+				c.a = 1f;
 				GUI.color = c;
 	
 }
@@ -499,10 +493,8 @@ public class WorldLevelPicker : MonoBehaviour
 		
 		GUI.EndGroup();
 		
-		float alphaValue = 1f;
-		
 				Color c = GUI.color;
-				c.a = alphaValue;
+				c.a = 1f;
 				GUI.color = c;
 	}
 	
