@@ -820,11 +820,11 @@ public class EngineGUI : MonoBehaviour {
 				// The gaps split the space left after three stars into four. At 1024x768 this is
 				// (153.6 - 3*46.08)/4 = 3.84 px.
 				float stars_offsetWidth=(stars_textureWidth-size*3)/4;
-				Rect stars_rect=new Rect(Screen.width*0.5F-((Screen.width*0.15F)/2),scoreFinalTextureMiniArea.y+scoreFinalTextureMiniArea.height+Screen.height*0.03F,Screen.width*0.15F,Screen.height*0.06F);
+				Rect stars_rect=new Rect(Screen.width*0.5F-(stars_textureWidth/2),scoreFinalTextureMiniArea.y+scoreFinalTextureMiniArea.height+Screen.height*0.03F,stars_textureWidth,size);
 				GUI.BeginGroup(stars_rect);
 				for (int i=0;i<3;i++) {
 					if (currentStar>=i) {
-						Rect starRect=new Rect(stars_offsetWidth*i+size*i,0,Screen.height*0.06F,Screen.height*0.06F);
+						Rect starRect=new Rect(stars_offsetWidth*i+size*i,0,size,size);
 						
 						if (scoreFadeAndScale!=-1 && currentStar==i) {
 							//fade si la zonne est devoilee

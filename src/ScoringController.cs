@@ -64,7 +64,7 @@ public class ScoringController : MonoBehaviour
 		score.achievedLevelScore=score.baseScore+score.achievedJokerPoints+score.achievedManipPoints+score.achievedRotPoints+score.achievedTimePoints;
 		int maxScore=390*n;
 		if(score.achievedLevelScore>=maxScore*0.8f)
-			score.achievements=3;
+			score.achievements=score.getAchievementsMax();
 		else if(score.achievedLevelScore>=maxScore*0.5f)
 			score.achievements=2;
 		else
