@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules that the jobs rest on.
+/// The rules that play rests on.
 /// </summary>
 public class RuleTests
 {

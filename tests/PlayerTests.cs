@@ -4,9 +4,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One short test a job of the game, as a player does it.
+/// Each part of the game, played as a player plays it.
 /// </summary>
-public class JobTests
+public class MenuTests
 {
 	[Fact]
 	public void mainMenuShowsItsButtonsAndToggles(){
@@ -85,7 +85,7 @@ public class JobTests
 	}
 }
 
-public class PlayJobTests
+public class PlayTests
 {
 	[Fact]
 	public void worldPickerSlidesOpensAnOpenWorldAndGoesBack(){
@@ -175,7 +175,7 @@ public class PlayJobTests
 	}
 }
 
-public class ScoreJobTests
+public class ScoreTests
 {
 	[Fact]
 	public void jokersAreUsedOneAtATimeUntilNoneIsLeft(){
@@ -226,7 +226,7 @@ public class ScoreJobTests
 	}
 }
 
-public class PanelJobTests
+public class PanelTests
 {
 	[Fact]
 	public void pausePanelPausesAndOffersItsButtons(){
@@ -283,7 +283,7 @@ public class PanelJobTests
 	}
 }
 
-public class SaveJobTests
+public class SaveTests
 {
 	[Fact]
 	public void progressIsKeptAcrossARestart(){
