@@ -145,12 +145,12 @@ public class PickerArea : UnityEngine.MonoBehaviour
 						pickerScrollPosition=new UnityEngine.Vector2(GUILayoutUtility.GetLastRect().x, GUILayoutUtility.GetLastRect().y);
 					rectArray[i]=rect;
 				}
-				var rect2=GUILayoutUtility.GetLastRect();
-				rect2.height=rect2.height*1.15f;
-				rect2.width=rect2.width*1.15f;
+				var hitRect=GUILayoutUtility.GetLastRect();
+				hitRect.height=hitRect.height*1.15f;
+				hitRect.width=hitRect.width*1.15f;
 				// A press counts here only when nothing is already dragging or auto-dragging. The
 				// hit box is grown by 15% so that a press near the edge still registers.
-				if(autoDragStartTime==-1 && Event.current.type==UnityEngine.EventType.Repaint && rect2.Contains(Event.current.mousePosition) && Input.GetMouseButton(0) && indexDragged==-1 && !levelController.isDraggingPiece()){
+				if(autoDragStartTime==-1 && Event.current.type==UnityEngine.EventType.Repaint && hitRect.Contains(Event.current.mousePosition) && Input.GetMouseButton(0) && indexDragged==-1 && !levelController.isDraggingPiece()){
 					if(!checkMousePos){
 						checkMousePos=true;
 						pressPosition=Event.current.mousePosition;
@@ -178,14 +178,14 @@ public class PickerArea : UnityEngine.MonoBehaviour
 			// Wait 0.15 s after the last idle frame before drawing the dragged thumbnail, so a
 			// short press does not flash a floating copy.
 			if(Time.time-pickerPieceDraggingLapse<+0.15f) return;
-			UnityEngine.Rect rect2=(UnityEngine.Rect)rectArray[localIndex];
-			GUI.DrawTexture(new UnityEngine.Rect(Event.current.mousePosition.x-rect2.height/2, Event.current.mousePosition.y-rect2.width/2, rect2.width, rect2.height), pickerCustomSkin.GetStyle("Thumbnails").hover.background, ScaleMode.StretchToFill, true, 0);
-			GUI.DrawTexture(new UnityEngine.Rect(Event.current.mousePosition.x-rect2.height/2, Event.current.mousePosition.y-rect2.width/2, rect2.width, rect2.height), currentlevelContent.getPieceInformation(indexDragged).thumbnailContent, ScaleMode.StretchToFill, true, 0);
+			UnityEngine.Rect thumbRect=(UnityEngine.Rect)rectArray[localIndex];
+			GUI.DrawTexture(new UnityEngine.Rect(Event.current.mousePosition.x-thumbRect.height/2, Event.current.mousePosition.y-thumbRect.width/2, thumbRect.width, thumbRect.height), pickerCustomSkin.GetStyle("Thumbnails").hover.background, ScaleMode.StretchToFill, true, 0);
+			GUI.DrawTexture(new UnityEngine.Rect(Event.current.mousePosition.x-thumbRect.height/2, Event.current.mousePosition.y-thumbRect.width/2, thumbRect.width, thumbRect.height), currentlevelContent.getPieceInformation(indexDragged).thumbnailContent, ScaleMode.StretchToFill, true, 0);
 		}else if(indexDragged>=0 && autoDragStartTime!=-1 && Time.time<autoDragStartTime+autoDragDuration && !levelController.isDraggingPiece()){//auto dragging
 			GUI.depth=0;
-			UnityEngine.Rect rect2=(UnityEngine.Rect)rectArray[localIndex];
-			GUI.DrawTexture(new UnityEngine.Rect(Interpolation.linearInterpolate(rect2.x,autoDragTargetCoordinates.x, autoDragDuration, autoDragStartTime)-rect2.height/2,Interpolation.linearInterpolate(rect2.y,autoDragTargetCoordinates.y, autoDragDuration, autoDragStartTime)-rect2.width/2, rect2.width, rect2.height), pickerCustomSkin.GetStyle("Thumbnails").hover.background, ScaleMode.StretchToFill, true, 0);
-			GUI.DrawTexture(new UnityEngine.Rect(Interpolation.linearInterpolate(rect2.x,autoDragTargetCoordinates.x, autoDragDuration, autoDragStartTime)-rect2.height/2, Interpolation.linearInterpolate(rect2.y,autoDragTargetCoordinates.y, autoDragDuration, autoDragStartTime)-rect2.width/2, rect2.width, rect2.height), currentlevelContent.getPieceInformation(indexDragged).thumbnailContent, ScaleMode.StretchToFill, true, 0);
+			UnityEngine.Rect thumbRect=(UnityEngine.Rect)rectArray[localIndex];
+			GUI.DrawTexture(new UnityEngine.Rect(Interpolation.linearInterpolate(thumbRect.x,autoDragTargetCoordinates.x, autoDragDuration, autoDragStartTime)-thumbRect.height/2,Interpolation.linearInterpolate(thumbRect.y,autoDragTargetCoordinates.y, autoDragDuration, autoDragStartTime)-thumbRect.width/2, thumbRect.width, thumbRect.height), pickerCustomSkin.GetStyle("Thumbnails").hover.background, ScaleMode.StretchToFill, true, 0);
+			GUI.DrawTexture(new UnityEngine.Rect(Interpolation.linearInterpolate(thumbRect.x,autoDragTargetCoordinates.x, autoDragDuration, autoDragStartTime)-thumbRect.height/2, Interpolation.linearInterpolate(thumbRect.y,autoDragTargetCoordinates.y, autoDragDuration, autoDragStartTime)-thumbRect.width/2, thumbRect.width, thumbRect.height), currentlevelContent.getPieceInformation(indexDragged).thumbnailContent, ScaleMode.StretchToFill, true, 0);
 		}else if((autoDragStartTime!=-1 && Time.time>autoDragStartTime+autoDragDuration) || (!Input.GetMouseButton(0) && indexDragged>=0 && !levelController.isDraggingPiece())){
 			// Restart the drag delay clock so the next drag begins with the same 0.15 s wait.
 			pickerPieceDraggingLapse=Time.time;
@@ -248,7 +248,7 @@ public class PickerArea : UnityEngine.MonoBehaviour
 				// This reads rectArray[i+1] even for the last picker entry. rectArray has one slot
 				// per level thumbnail, so that only stays in range while the picker holds fewer
 				// pieces than the level has.
-				UnityEngine.Rect rect2=(UnityEngine.Rect)rectArray[i+1];
+				UnityEngine.Rect nextRect=(UnityEngine.Rect)rectArray[i+1];
 				// This assumes every thumbnail sits in a uniform stack of rect.height plus a top
 				// margin of 1.5% of the screen height, measured from the top of the picker, less the
 				// current scroll offset.
@@ -260,8 +260,8 @@ public class PickerArea : UnityEngine.MonoBehaviour
 						break;
 					}
 				if(i+1<piecesInPicker.Length){
-					float thumbPos2=pickerArea.y+rect2.height*(i+1)+Screen.height*0.015f-pickerScrollPosition.y;
-					if(realMouseY-thumbPos>thumbDim/2 && realMouseY-thumbPos2 < thumbDim/2){
+					float nextThumbPos=pickerArea.y+nextRect.height*(i+1)+Screen.height*0.015f-pickerScrollPosition.y;
+					if(realMouseY-thumbPos>thumbDim/2 && realMouseY-nextThumbPos < thumbDim/2){
 						indexToInsert=i+1;
 						break;
 					}

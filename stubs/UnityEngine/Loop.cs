@@ -16,7 +16,7 @@ namespace UnityEngine {
 
 			static string Px(float v) { return ((long)Math.Round(v, MidpointRounding.AwayFromZero)).ToString(CultureInfo.InvariantCulture); }
 			public override string ToString() {
-				string a = (Math.Round((double)alpha, 2, MidpointRounding.AwayFromZero) + 0.0).ToString("0.##", CultureInfo.InvariantCulture);
+				string a = (Math.Round(alpha, 2, MidpointRounding.AwayFromZero) + 0.0).ToString("0.##", CultureInfo.InvariantCulture);
 				return kind + " \"" + (text ?? "").Replace("\n", "\\n") + "\" style=" + style + " texture=" + texture
 					+ " rect=(" + Px(rect.x) + ", " + Px(rect.y) + ", " + Px(rect.width) + ", " + Px(rect.height) + ") alpha=" + a;
 			}
