@@ -118,8 +118,7 @@ public class PicturesSlider : UnityEngine.MonoBehaviour
 		galleryMode = false;
 		currentLevels = fakeHelpContent;
 		currentTextureList = new UnityEngine.Texture2D[currentLevels.Length];
-		int i = 0;
-		for (; i < currentLevels.Length; i++)
+		for (int i = 0; i < currentLevels.Length; i++)
 		{
 			currentTextureList[i] = currentLevels[i].information.finalTexture;
 			// Help titles are read from the keys HELP_0, HELP_1 and so on, one per slide, and
@@ -153,8 +152,7 @@ public class PicturesSlider : UnityEngine.MonoBehaviour
 		// the GALLERY_EMPTY box.
 		currentLevels = (LevelContent[])playerData.getAchievedLevels().ToBuiltin(typeof(LevelContent));
 		currentTextureList = new UnityEngine.Texture2D[currentLevels.Length];
-		int i = 0;
-		for (; i < currentLevels.Length; i++)
+		for (int i = 0; i < currentLevels.Length; i++)
 		{
 			currentTextureList[i] = currentLevels[i].information.finalTexture;
 		}
@@ -188,7 +186,6 @@ public class PicturesSlider : UnityEngine.MonoBehaviour
 			// A lower depth draws on top of other OnGUI calls.
 			UnityEngine.GUI.depth = -100;
 			UnityEngine.GUI.skin = customSkin;
-			string buttonName;
 			// Everything drawn after this inherits the slider's fade alpha.
 			UnityEngine.Color guiColor = UnityEngine.GUI.color;
 			guiColor.a = globalAlpha;
@@ -224,7 +221,7 @@ public class PicturesSlider : UnityEngine.MonoBehaviour
 			}
 			// Music and effects are each flipped on their own, so they only stay in step if both
 			// start with the same mute state.
-			buttonName = ((!audioSource.mute) ? "soundOffToggleAlt" : "soundOnToggleAlt");
+			string buttonName = ((!audioSource.mute) ? "soundOffToggleAlt" : "soundOnToggleAlt");
 			if (UnityEngine.GUI.Button(new UnityEngine.Rect(UnityEngine.Screen.width - UnityEngine.Screen.height * 0.2f, UnityEngine.Screen.height * 0.02f, UnityEngine.Screen.height * 0.1f, UnityEngine.Screen.height * 0.1f), string.Empty, buttonName))
 			{
 				audioSource.mute = !audioSource.mute;
@@ -273,10 +270,8 @@ public class PicturesSlider : UnityEngine.MonoBehaviour
 	{
 		// ReadPixels needs the finished frame, so the capture waits for the end of rendering.
 		yield return new UnityEngine.WaitForEndOfFrame();
-		float width = scaledRect.width;
-		float height = scaledRect.height;
 		// The capture size is scaledRect's size truncated to whole pixels.
-		UnityEngine.Texture2D tex = new UnityEngine.Texture2D((int)width, (int)height, UnityEngine.TextureFormat.RGB24, false);
+		UnityEngine.Texture2D tex = new UnityEngine.Texture2D((int)scaledRect.width, (int)scaledRect.height, UnityEngine.TextureFormat.RGB24, false);
 		tex.ReadPixels(scaledRect, 0, 0);
 		tex.Apply();
 		byte[] bytes = tex.EncodeToPNG();
@@ -385,8 +380,7 @@ public class PicturesSlider : UnityEngine.MonoBehaviour
 		float transparency = UnityEngine.GUI.color.a;
 		UnityEngine.GUI.BeginGroup(pickerArea);
 		UnityEngine.Rect rect = default(UnityEngine.Rect);
-		int i;
-		for (i = 0; i < currentLevels.Length; i++)
+		for (int i = 0; i < currentLevels.Length; i++)
 		{
 			if (galleryMode)
 			{
